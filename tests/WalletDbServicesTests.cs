@@ -125,6 +125,9 @@ public class WalletDbServicesTests
         Assert.Equal((MessageCode.SuccessCode, id, "bank"), (reply.ResponseCode, reply.TrackingId, reply.ResponseUserCode));
         var topup = Assert.Single(await wallet.PartnerTopupRequests(id, parent, null!));
         Assert.Equal(("A", "Approved", "BANK42", "matched statement"), (topup.Status, topup.StatusName, topup.BankTranRef, topup.Reason));
+
+        var missed = await wallet.PartnerTopupAutoUpdate(new PartnerTopupAutoUpdateModel { TopupId = id, PartnerId = parent, Amount = 700m, DepositeDate = "03/02/2026" });
+        Assert.NotEqual(MessageCode.SuccessCode, missed.ResponseCode);
     }
 
     [Fact]

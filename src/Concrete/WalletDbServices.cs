@@ -175,9 +175,9 @@ namespace DorlaNia.Payment.Api.Database.Concrete
         }
 
         /// <summary>
-        /// Always reports success with the given TopupId and UserBy once the procedure runs; its
-        /// returned rows are read but not used in the reply. Database errors propagate to the
-        /// caller.
+        /// Replies with the procedure's first row, which tells success or why the update failed;
+        /// only if it returns none is success reported with the given TopupId and UserBy. Database
+        /// errors propagate to the caller.
         /// </summary>
         public async Task<MessageResponse> PartnerTopupAutoUpdate(PartnerTopupAutoUpdateModel partnerTopupAutoUpdateModel)
         {
@@ -207,8 +207,7 @@ namespace DorlaNia.Payment.Api.Database.Concrete
                                 {
                                     result = handler.ReadToList<MessageResponse>();
                                 });
-                // Built from the input model, not from the procedure's result.
-                var data = new MessageResponse
+                var data = result?.FirstOrDefault() ?? new MessageResponse
                 {
                     ResponseCode = MessageCode.SuccessCode,
                     TrackingId = partnerTopupAutoUpdateModel.TopupId,

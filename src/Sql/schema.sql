@@ -343,6 +343,9 @@ BEGIN
         updatedon = now()
     WHERE t.topupid = topupid AND t.partnerid = partnerid
     RETURNING '000'::text, t.topupid, t.userby, 'Topup Updated Successfully'::text;
+    IF NOT FOUND THEN
+        RETURN QUERY SELECT '001'::text, topupid, userby, 'Topup not found'::text;
+    END IF;
 END $$;
 
 -- The gateway top-ups, those with an order id.
