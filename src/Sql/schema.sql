@@ -313,7 +313,7 @@ BEGIN
 END $$;
 
 -- Applies the bank's record of the deposit to the partner's top-up (a value sent as NULL leaves its
--- column as it is) and replies for the updated top-up; no row when none matched.
+-- column as it is) and replies for the updated top-up, or with code 001 when none matched.
 CREATE FUNCTION usp_topupautofrombankv2(topupid bigint, partnerid bigint, amount numeric, topupmode int,
                                         beneaccount text, benebankname text, depositerbank text,
                                         depositerbankbranch text, txnref text, depositdate timestamptz,
