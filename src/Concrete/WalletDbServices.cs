@@ -207,14 +207,13 @@ namespace DorlaNia.Payment.Api.Database.Concrete
                                 {
                                     result = handler.ReadToList<MessageResponse>();
                                 });
-                var data = result?.FirstOrDefault() ?? new MessageResponse
+                return result?.FirstOrDefault() ?? new MessageResponse
                 {
                     ResponseCode = MessageCode.SuccessCode,
                     TrackingId = partnerTopupAutoUpdateModel.TopupId,
                     ResponseUserCode = Convert.ToString(partnerTopupAutoUpdateModel.UserBy),
                     ResponseMessage = "Topup Updated Successfully"
                 };
-                return data;
             }
             catch (Exception)
             {
