@@ -4,7 +4,7 @@ namespace DorlaNia.Payment.Api.Database.Tests;
 
 /// <summary>
 /// Builds CrmDbContext on the PostgreSQL database that tests/run.sh makes from src/Sql/schema.sql,
-/// and writes the rows that no job writes.
+/// and writes the rows that no repository writes.
 /// </summary>
 public static class TestDatabase
 {
