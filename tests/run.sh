@@ -4,7 +4,11 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
-pg_isready -q -h localhost || service postgresql start
+if ! pg_isready -q -h localhost; then
+    # A server that was not shut down leaves its socket lock, whose process id may now be another's.
+    pgrep -x postgres >/dev/null || rm -f /var/run/postgresql/.s.PGSQL.*.lock
+    service postgresql start
+fi
 for _ in $(seq 30); do pg_isready -q -h localhost && break; sleep 1; done
 
 # The tests connect over TCP as postgres with the password of their default connection string.
