@@ -5,8 +5,9 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 
 if ! pg_isready -q -h localhost; then
-    # A server that was not shut down leaves its socket lock, whose process id may now be another's.
-    pgrep -x postgres >/dev/null || rm -f /var/run/postgresql/.s.PGSQL.*.lock
+    # A server that was not shut down leaves its socket lock and pid file, whose process id may now be
+    # another's, even a postgres process's. When nothing answers on the socket either, both are stale.
+    pg_isready -q || rm -f /var/run/postgresql/.s.PGSQL.*.lock /var/lib/postgresql/*/main/postmaster.pid
     service postgresql start
 fi
 for _ in $(seq 30); do pg_isready -q -h localhost && break; sleep 1; done
