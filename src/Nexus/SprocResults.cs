@@ -15,14 +15,14 @@ public class SprocResults(DbDataReader reader)
     /// </summary>
     public IList<T> ReadToList<T>() where T : new()
     {
-        var properties = new Dictionary<int, System.Reflection.PropertyInfo>();
+        var writable = typeof(T).GetProperties().Where(p => p.CanWrite).ToList();
+        var properties = new Dictionary<int, (System.Reflection.PropertyInfo Property, Type Type)>();
         for (var i = 0; i < _reader.FieldCount; i++)
         {
-            var property = typeof(T).GetProperties().FirstOrDefault(p =>
-                p.CanWrite && string.Equals(p.Name, _reader.GetName(i), StringComparison.OrdinalIgnoreCase));
+            var property = writable.FirstOrDefault(p => string.Equals(p.Name, _reader.GetName(i), StringComparison.OrdinalIgnoreCase));
             if (property != null)
             {
-                properties[i] = property;
+                properties[i] = (property, Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType);
             }
         }
 
@@ -30,9 +30,8 @@ public class SprocResults(DbDataReader reader)
         while (_reader.Read())
         {
             var row = new T();
-            foreach (var (ordinal, property) in properties)
+            foreach (var (ordinal, (property, type)) in properties)
             {
-                var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
                 property.SetValue(row, _reader.IsDBNull(ordinal) ? null : Convert.ChangeType(_reader.GetValue(ordinal), type));
             }
             rows.Add(row);
